@@ -189,7 +189,7 @@ namespace Boxed_In
                             // A hit needs the dragon within 20 + 2*killzone on X/Z and within 20
                             // on Y. The ice must also face within 1 radian of the bearing. Damage
                             // is 3 per frame while that holds.
-                            if (player[i].ice.position.X + 20 + killzone*2 > position.X && 
+                            if (visible && player[i].ice.position.X + 20 + killzone*2 > position.X && 
                                     player[i].ice.position.X - 20 - killzone * 2 < position.X &&
                                     player[i].ice.position.Z + 20 + killzone * 2 > position.Z &&
                                     player[i].ice.position.Z - 20 - killzone * 2 < position.Z &&
@@ -482,7 +482,7 @@ namespace Boxed_In
                         }
                         // The death wave reaches 50 per unit of deathWave around the necromancer.
                         // One hit uses the whole wave up and leaves a skull just above the dragon.
-                        if (player[i].visible && player[i].deathWave > 0 &&
+                        if (player[i].visible && visible && player[i].deathWave > 0 &&
                             player[i].position.X + player[i].deathWave * 50 > position.X && 
                             player[i].position.X - player[i].deathWave * 50 < position.X &&
                             player[i].position.Z + player[i].deathWave * 50 > position.Z &&
@@ -548,12 +548,10 @@ namespace Boxed_In
                                player[i].pentagram.position.Y + 50 > position.Y &&
                                    player[i].pentagram.position.Y < position.Y + 50)
                         {
-                            // Each contact frame counts in deathtoll even when the dragon
-                            // survives, and counts again if it dies. It also takes 20 off the
-                            // pentagram's time.
+                            // Each contact frame takes 20 off the pentagram's time. Only the
+                            // frame that kills the dragon counts in deathtoll.
                             health -= 10;
                             player[i].pentime -= 20;
-                            player[i].deathtoll[mode]++;
                             // Slot 0 is never reused here. Against a normal dragon, the first
                             // hidden skeleton slot rises at the dragon with 5 health. A boss
                             // raises none.
@@ -645,8 +643,9 @@ namespace Boxed_In
                     }
                 }
             }
-            // This runs while health is below 1, so dropDiamond runs on that frame.
-            if (health < 1)
+            // This runs once, on the frame the dragon dies, while it is still visible: the next
+            // frame's first block hides it.
+            if (health < 1 && visible)
             {
                 dropDiamond();
                 for (int i = 0; i < flame.Length; i++)
