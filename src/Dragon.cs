@@ -108,8 +108,8 @@ namespace Boxed_In
             chase.position.Y = 0;
             chase.position.X += random.Next(100) - 50;
             chase.position.Z += random.Next(100) - 50;
-            // Reaching zero health hides the dragon. Later hit tests require visible, so a dead
-            // dragon stops taking hits in the same frame.
+            // Reaching zero health hides the dragon on the next frame. The hit tests require
+            // visible and health above 0, so a dead dragon takes no hit after the killing one.
             if (health < 1)
             {
                 visible = false;
@@ -131,7 +131,7 @@ namespace Boxed_In
                         // The +7 terms cancel on both sides, so this is an overlap of two boxes of
                         // half-width killzone. The hit distance per axis is under 2*killzone.
                         // Example: killzone 5 means a hit when the gap is under 10.
-                        if (player[i].fire.visible && visible &&
+                        if (player[i].fire.visible && visible && health > 0 &&
                             player[i].fire.position.X + killzone + 7 > position.X - killzone + 7 &&
                             player[i].fire.position.X - killzone + 7 < position.X + killzone + 7 &&
                             player[i].fire.position.Y + killzone + 7 > position.Y - killzone + 7 &&
@@ -153,7 +153,7 @@ namespace Boxed_In
                         }
                         // The +5 terms cancel as in the fire test. Each frame of contact costs the
                         // dragon 10 and drains 3 from the player's lighthealth.
-                        if (player[i].light.visible && visible &&
+                        if (player[i].light.visible && visible && health > 0 &&
                            player[i].light.position.X + killzone + 5 > position.X - killzone + 5 &&
                            player[i].light.position.X - killzone + 5 < position.X + killzone + 5 &&
                            player[i].light.position.Y + killzone + 5 > position.Y - killzone + 5 &&
@@ -189,7 +189,7 @@ namespace Boxed_In
                             // A hit needs the dragon within 20 + 2*killzone on X/Z and within 20
                             // on Y. The ice must also face within 1 radian of the bearing. Damage
                             // is 3 per frame while that holds.
-                            if (visible && player[i].ice.position.X + 20 + killzone*2 > position.X && 
+                            if (visible && health > 0 && player[i].ice.position.X + 20 + killzone*2 > position.X && 
                                     player[i].ice.position.X - 20 - killzone * 2 < position.X &&
                                     player[i].ice.position.Z + 20 + killzone * 2 > position.Z &&
                                     player[i].ice.position.Z - 20 - killzone * 2 < position.Z &&
@@ -212,7 +212,7 @@ namespace Boxed_In
                         // 1 health per frame and is left visible.
                         for (int j = 0; j < player[i].meteor.Length; j++)
                         {
-                            if (player[i].meteor[j].visible && visible &&
+                            if (player[i].meteor[j].visible && visible && health > 0 &&
                                 player[i].meteor[j].position.X + 50 > position.X &&
                                     player[i].meteor[j].position.X < position.X + 50 &&
                                     player[i].meteor[j].position.Z + 50 > position.Z &&
@@ -261,7 +261,7 @@ namespace Boxed_In
                         // and the step-3 hit both need the dragon low (Y under 10). The +9 terms
                         // cancel, so the reach is 2*killzone.
                         if (player[i].sword.visible && player[i].step == 1 &&
-                            player[i].sword.rotation.Z < -1.1 && visible &&
+                            player[i].sword.rotation.Z < -1.1 && visible && health > 0 &&
                             temp.X + killzone + 9 > position.X - killzone + 9 &&
                             temp.X - killzone + 9 < position.X + killzone + 9 &&
                             temp.Z + killzone + 9 > position.Z - killzone + 9 &&
@@ -277,7 +277,7 @@ namespace Boxed_In
                                 }
                             }
                         }
-                        if (player[i].sword.visible && player[i].step == 3 && visible &&
+                        if (player[i].sword.visible && player[i].step == 3 && visible && health > 0 &&
                             temp.X + killzone + 9 > position.X - killzone + 9 &&
                             temp.X - killzone + 9 < position.X + killzone + 9 &&
                             temp.Z + killzone + 9 > position.Z - killzone + 9 &&
@@ -294,7 +294,7 @@ namespace Boxed_In
                         }
                         // The axe counts only while above Y 5. The +1/-1 margins widen the reach
                         // to 2*killzone + 2 per axis.
-                        if (player[i].axe.visible && visible &&
+                        if (player[i].axe.visible && visible && health > 0 &&
                             player[i].axe.position.Y > 5 &&
                             player[i].axe.position.X + killzone + 1 > position.X - killzone-1 &&
                             player[i].axe.position.X - killzone-1 < position.X + killzone + 1 &&
@@ -315,7 +315,7 @@ namespace Boxed_In
                         // spike, so it takes at most 1 per frame from spikes.
                         for (int j = 0; j < player[i].spikes.Length; j++)
                         {
-                            if (player[i].spikes[j].visible && visible && player[i].spikes[j].position.X + 20 > position.X &&
+                            if (player[i].spikes[j].visible && visible && health > 0 && player[i].spikes[j].position.X + 20 > position.X &&
                                     player[i].spikes[j].position.X < position.X + 20 &&
                                     player[i].spikes[j].position.Z + 20 > position.Z &&
                                     player[i].spikes[j].position.Z < position.Z + 20 &&
@@ -432,7 +432,7 @@ namespace Boxed_In
                         }
                         // This damage test uses the trap's position, not the spike trap's. Its
                         // margin of 13 reaches 2*killzone + 26 on the low side of each axis.
-                        if (player[i].spikeTrap.visible && visible &&
+                        if (player[i].spikeTrap.visible && visible && health > 0 &&
                                player[i].trap.position.X + killzone + 13 > position.X - killzone-13 &&
                                player[i].trap.position.X - killzone-13 < position.X + killzone + 5 &&
                                player[i].trap.position.Y + killzone + 13 > position.Y - killzone-13 &&
@@ -456,7 +456,7 @@ namespace Boxed_In
                     }
                     if (player[i].type == "Necromancer")
                     {
-                        if (player[i].crow.visible && visible && 
+                        if (player[i].crow.visible && visible && health > 0 &&
                                 player[i].crow.position.X + killzone + 5 > position.X - killzone + 5 &&
                             player[i].crow.position.X - killzone + 5 < position.X + killzone + 5 &&
                             player[i].crow.position.Y + killzone + 5 > position.Y - killzone + 5 &&
@@ -482,7 +482,7 @@ namespace Boxed_In
                         }
                         // The death wave reaches 50 per unit of deathWave around the necromancer.
                         // One hit uses the whole wave up and leaves a skull just above the dragon.
-                        if (player[i].visible && visible && player[i].deathWave > 0 &&
+                        if (player[i].visible && visible && health > 0 && player[i].deathWave > 0 &&
                             player[i].position.X + player[i].deathWave * 50 > position.X && 
                             player[i].position.X - player[i].deathWave * 50 < position.X &&
                             player[i].position.Z + player[i].deathWave * 50 > position.Z &&
@@ -540,7 +540,7 @@ namespace Boxed_In
                                 player[i].skeletarget[j] = position;
                             }
                         }
-                        if (player[i].pentagram.visible && visible && player[i].pentime > 0 &&
+                        if (player[i].pentagram.visible && visible && health > 0 && player[i].pentime > 0 &&
                                player[i].pentagram.position.X + 50 > position.X &&
                                    player[i].pentagram.position.X < position.X + 50 &&
                                    player[i].pentagram.position.Z + 50 > position.Z &&

@@ -269,6 +269,9 @@ namespace Boxed_In
             d.flame[2].position = d.position;
             Player[] p = { hero("Wizard", 0, 0) };
             hit(p[0].fire, d);
+            // Meteors that overlap in the frame the fire kills it credit no more kills.
+            hit(p[0].meteor[0], d);
+            hit(p[0].meteor[1], d);
             d.updateEnemy(p, 0);
             Assert.False(d.flame[2].visible);
             // A second slain would throw.
